@@ -63,8 +63,8 @@ namespace FtpLib
         {
             base.Clear();
 
-            // Outgoing requests carry command id 1. On receipt, only a command id of 2 causes the
-            // arguments to be parsed.
+            // Requests carry command id 1 (TC2FIELD); on receipt, the arguments are parsed only
+            // for that id.
             this.CmdId_U16 = 0x0001;
 
             this.mTodTc_U8 = 0;
@@ -120,7 +120,7 @@ namespace FtpLib
                 // decoded from pArgs_U8 separately.
                 base.FromByte(_StartIdx_i, _Byte_O);
 
-                if (this.CmdId_U16 == 0x0002)
+                if (this.CmdId_U16 == 0x0001)
                 {
                     // Offsets here restart at 0 within the argument array, so the returned count
                     // covers the arguments only.

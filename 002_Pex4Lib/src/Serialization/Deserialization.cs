@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Pex4Lib.Convert;
 
 namespace Serialization
 {
@@ -141,14 +140,14 @@ namespace Serialization
             byte[] b = new byte[2];
             b[0] = mStream_U8[mIdx_i++];
             b[1] = mStream_U8[mIdx_i++];
-            return Pex4Lib.Convert.Converter.ToUInt16(b);
+            return Serialization.Converter.ToUInt16(b);
         }
         public Int16 GetInt16()
         {
             byte[] b = new byte[2];
             b[0] = mStream_U8[mIdx_i++];
             b[1] = mStream_U8[mIdx_i++];
-            return Pex4Lib.Convert.Converter.ToInt16(b);
+            return Serialization.Converter.ToInt16(b);
         }
         public UInt32 GetUInt32()
         {
@@ -157,7 +156,7 @@ namespace Serialization
             b[1] = mStream_U8[mIdx_i++];
             b[2] = mStream_U8[mIdx_i++];
             b[3] = mStream_U8[mIdx_i++];
-            return Pex4Lib.Convert.Converter.ToUInt32(b);
+            return Serialization.Converter.ToUInt32(b);
         }
         public Int32 GetInt32()
         {
@@ -166,7 +165,7 @@ namespace Serialization
             b[1] = mStream_U8[mIdx_i++];
             b[2] = mStream_U8[mIdx_i++];
             b[3] = mStream_U8[mIdx_i++];
-            return Pex4Lib.Convert.Converter.ToInt32(b);
+            return Serialization.Converter.ToInt32(b);
         }
         public UInt64 GetUInt64()
         {
@@ -179,7 +178,7 @@ namespace Serialization
             b[5] = mStream_U8[mIdx_i++];
             b[6] = mStream_U8[mIdx_i++];
             b[7] = mStream_U8[mIdx_i++];
-            return Pex4Lib.Convert.Converter.ToUInt64(b);
+            return Serialization.Converter.ToUInt64(b);
         }
         public Int64 GetInt64()
         {
@@ -205,7 +204,7 @@ namespace Serialization
             // before the index moves.
             Array.Copy(mStream_U8, mIdx_i, b, 0, b.Length);
             mIdx_i += b.Length;
-            str = Pex4Lib.Convert.Converter.ToString(_Unicode_B, b);
+            str = Serialization.Converter.ToString(_Unicode_B, b);
             return str;
         }
     }

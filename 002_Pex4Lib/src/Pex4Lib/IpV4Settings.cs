@@ -74,20 +74,14 @@ namespace Pex4Lib
         public static UInt32 SafeConvertToU32(string _Address_O)
         {
             UInt32 lResult_U32 = 0;
-            string[] lParts_O = (_Address_O ?? "").Split('.');
-            byte lPart_U8 = 0;
 
-            if (lParts_O.Length != 4)
+            if (!Pex4Manager.IsValidIp(_Address_O))
             {
                 return 0;
             }
-            foreach (string lPart_O in lParts_O)
+            foreach (string lPart_O in _Address_O.Split('.'))
             {
-                if (!byte.TryParse(lPart_O, System.Globalization.NumberStyles.None, null, out lPart_U8))
-                {
-                    return 0;
-                }
-                lResult_U32 = (lResult_U32 << 8) | lPart_U8;
+                lResult_U32 = (lResult_U32 << 8) | byte.Parse(lPart_O);
             }
             return lResult_U32;
         }

@@ -525,7 +525,9 @@ namespace Pex4ServiceTray
                 mBalloonTipVisible_B = false;
                 mBalloonTipClicked_B = false;
 
-                mNotifyIcon_O.ShowBalloonTip(BALLOON_TIP_TIMEOUT, lTitle_S, lMessage_S, lIcon_O);
+                // Shown from the UI thread: Mono's balloon closes on a timer of the thread that
+                // shows it, and a thread-pool thread runs no message loop for it.
+                Invoke(new System.Windows.Forms.MethodInvoker(delegate { mNotifyIcon_O.ShowBalloonTip(BALLOON_TIP_TIMEOUT, lTitle_S, lMessage_S, lIcon_O); }));
                 while (mBalloonTipVisible_B)
                 {
                     Thread.Sleep(10);
@@ -669,7 +671,8 @@ namespace Pex4ServiceTray
         /// </summary>
         private void OnExtractLogClick(object _Sender_O, EventArgs _Args_O)
         {
-            string lDirectoryPath_S = @"C:\TORBETORLogs\Gigabit Gateway";
+            // With this system's separator: the zip lists the folder, which MONO_IOMAP does not map.
+            string lDirectoryPath_S = @"C:\TORBETORLogs\Gigabit Gateway".Replace('\\', Path.DirectorySeparatorChar);
             string lFilePath_S = "";
             Ionic.Zip.ZipFile lFile_O = null;
 
@@ -717,6 +720,9 @@ namespace Pex4ServiceTray
                 // form closes.
                 mAskConfirmation_B = false;
                 mNotifyIcon_O.Icon = null;
+                // Taken out of the tray now: under Mono a tray icon still shown at exit is removed
+                // by its finalizer after the display connection is gone, which crashes the exit.
+                mNotifyIcon_O.Visible = false;
 
                 if (Pex4Lib.Pex4Manager.IsRunning_B)
                 {
@@ -788,6 +794,9 @@ namespace Pex4ServiceTray
         private void OnLoad(object _Sender_O, EventArgs _Args_O)
         {
             Visible = false;
+            // Mono maps the form after Load all the same; hiding it once more once shown keeps
+            // only the tray icon.
+            BeginInvoke(new System.Windows.Forms.MethodInvoker(Hide));
             OnStartServerClick(_Sender_O, _Args_O);
         }
         #endregion

@@ -68,8 +68,10 @@ namespace Tests
 
                 // Stop, as after the Yes of its question.
                 typeof(TrayIcon).GetField("mAskConfirmation_B", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lTray_O, false);
+                File.Delete(@"C:\TORBETORLogs\Gigabit Gateway\DumpInfo");
                 Call(lTray_O, "OnStopServerClick");
                 Assert.False(Pex4Manager.IsRunning_B);
+                Assert.Equal("Restarted by user", File.ReadAllText(@"C:\TORBETORLogs\Gigabit Gateway\DumpInfo"));
                 Assert.Empty(Process.GetProcessesByName("Pex4IrqListen"));
                 Assert.True(lEnabled_O("mStartServiceStrip_O"));
                 Assert.False(lEnabled_O("mStopServiceStrip_O") || lEnabled_O("mRestartServiceStrip_O"));

@@ -304,13 +304,12 @@ namespace Pex4Lib
                     {
                         return;
                     }
+                    S_FtpApplication_O = null;
                     if (!S_RestartApplication_B)
                     {
-                        S_FtpApplication_O = null;
                         WriteEvent(Const.FTP_SERVER_APP_NAME + " ended and is not restarted", EventLogEntryType.Warning);
                         return;
                     }
-                    S_FtpApplication_O = null;
                     WriteEvent(Const.FTP_SERVER_APP_NAME + " ended; it is started again", EventLogEntryType.Warning);
                     S_FtpApplication_O = StartHelper(Const.FTP_SERVER_APP_NAME, true);
                 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using FtpLib;
 using Xunit;
 
@@ -9,7 +10,7 @@ namespace Tests
     {
         /// <summary>
         /// Each of the seven commands and its reply: a filled message, how to parse it, and
-        /// whether it is a reply (a reply rejects another command's ID).
+        /// whether it is a reply (each rejects another command's ID, a reply as an answer).
         /// </summary>
         public static IEnumerable<object[]> Messages()
         {
@@ -36,16 +37,25 @@ namespace Tests
 
         [Theory]
         [MemberData(nameof(Messages))]
-        public void EveryMessageRoundTripsInBothByteOrdersAndRepliesCheckTheId(Func<RpcCmd> _Make_O, Func<byte[], RpcCmd> _Parse_O, bool _IsReply_B)
+        public void EveryMessageRoundTripsInBothByteOrdersAndChecksTheId(Func<RpcCmd> _Make_O, Func<byte[], RpcCmd> _Parse_O, bool _IsReply_B)
         {
-            foreach (Converter.Format lOrder_E in new[] { Converter.Format.ToBigEndian, Converter.Format.ToLittleEndian })
+            RpcCmd lReceived_O = null;
+            foreach (Converter.Format lOrder_E in new[] { Converter.Format.ToLittleEndian, Converter.Format.ToBigEndian })
             {
                 RpcCmd lSent_O = _Make_O();
                 lSent_O.mEndianness_E = lOrder_E;
                 byte[] lBytes_U8 = lSent_O.ToByte();
                 Assert.Equal(lOrder_E == Converter.Format.ToBigEndian ? (byte)0x42 : (byte)0x48, lBytes_U8[0]);
 
-                RpcCmd lReceived_O = _Parse_O(lBytes_U8);
+                // The big-endian message is read into the object that read the little-endian one.
+                if (lReceived_O == null)
+                {
+                    lReceived_O = _Parse_O(lBytes_U8);
+                }
+                else
+                {
+                    lReceived_O.FromByte(lBytes_U8);
+                }
 
                 // The byte order is found from the magic number, and every field comes back.
                 Assert.Equal(lOrder_E, lReceived_O.mEndianness_E);
@@ -54,12 +64,9 @@ namespace Tests
                 Assert.Equal(lBytes_U8, lReceived_O.ToByte());
             }
 
-            if (_IsReply_B)
-            {
-                RpcCmd lOther_O = new RpcCmd { CmdId_U16 = (ushort)RPC_CMD_ID.MAX, pArgs_U8 = new byte[16] };
-                Exception lError_O = Assert.ThrowsAny<Exception>(() => _Parse_O(lOther_O.ToByte()));
-                Assert.Contains("Unexpected RPC answer", lError_O.Message);
-            }
+            RpcCmd lOther_O = new RpcCmd { CmdId_U16 = (ushort)RPC_CMD_ID.MAX, pArgs_U8 = new byte[16] };
+            Exception lError_O = Assert.ThrowsAny<Exception>(() => _Parse_O(lOther_O.ToByte()));
+            Assert.Contains(_IsReply_B ? "Unexpected RPC answer" : "Unexpected RPC command", lError_O.Message);
         }
 
         [Fact]
@@ -70,6 +77,24 @@ namespace Tests
 
             Exception lError_O = Assert.ThrowsAny<Exception>(() => new CapacityRpcReply(lBytes_U8));
             Assert.Contains("Invalid Magic number", lError_O.Message);
+        }
+
+        [Fact]
+        public void TwoThreadsNeverDrawTheSameTicket()
+        {
+            // Fewer tickets than the counter holds, so none comes back through the wrap.
+            UInt16[][] lTickets_U16 = { new UInt16[30000], new UInt16[30000] };
+            System.Threading.Tasks.Parallel.For(0, 2, t =>
+            {
+                RpcCmd lCmd_O = new RpcCmd();
+                for (int i = 0; i < lTickets_U16[t].Length; i++)
+                {
+                    lCmd_O.Clear();
+                    lTickets_U16[t][i] = lCmd_O.Ticket_U16;
+                }
+            });
+
+            Assert.Equal(60000, new HashSet<UInt16>(lTickets_U16[0].Concat(lTickets_U16[1])).Count);
         }
 
         [Fact]

@@ -65,7 +65,7 @@ namespace FtpLib
         }
         /// <summary>
         /// The arguments are read from offset 0 of pArgs_U8 once the header shows CAPACITY, which
-        /// is 5.
+        /// is 5; any other ID throws.
         /// </summary>
         public override int FromByte(int _StartIdx_i, byte[] _Byte_O)
         {
@@ -79,6 +79,10 @@ namespace FtpLib
                 {
                     D = new Deserializer(mEndianness_E, 0, pArgs_U8);
                     mSeqId_U16 = D.GetUInt16();
+                }
+                else
+                {
+                    throw new Exception(string.Format("Unexpected RPC command (ID is {0} when {1} was expected)", CmdId_U16, (ushort)RPC_CMD_ID.CAPACITY));
                 }
             }
             catch (Exception)

@@ -128,6 +128,10 @@ namespace FtpLib
                     mCamera_U8 = D.GetByte();
                     mField_U32 = D.GetUInt32();
                 }
+                else
+                {
+                    throw new Exception(string.Format("Unexpected RPC command (ID is {0} when {1} was expected)", CmdId_U16, (ushort)RPC_CMD_ID.FIELD2TC));
+                }
             }
             catch (Exception)
             {

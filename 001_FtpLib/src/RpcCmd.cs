@@ -100,13 +100,12 @@ namespace FtpLib
                 {
                     S_TicketGenerator_U16++;
                 }
+                // Copied under the lock, so that no other thread moves the counter in between.
+                this.mTicket_U16 = S_TicketGenerator_U16;
             }
 
             this.mFlag_U16 = 0;
             this.mTimeout_U16 = RPC_DEFAULT_TIMEOUT;
-            // The shared counter is read outside the lock, so another thread may have incremented
-            // it again by the time its value is copied into this command.
-            this.mTicket_U16 = S_TicketGenerator_U16;
             this.mLength_U16 = 0;
             this.mCmdId_U16 = 0;
 
@@ -198,9 +197,9 @@ namespace FtpLib
 
         public int ReadHeader(int _StartIdx_i, byte[] _Byte_O)
         {
-            // The first read uses the current mEndianness_E only as a probe to see which of the
-            // two magic orders is present.
-            Deserializer Deserializer_O = new Deserializer(this.mEndianness_E, _StartIdx_i, _Byte_O);
+            // The first read is a big-endian probe, whatever order a previous message left, to
+            // see which of the two magic orders is present.
+            Deserializer Deserializer_O = new Deserializer(Converter.Format.ToBigEndian, _StartIdx_i, _Byte_O);
             UInt16 MagicNumber_U16 = 0;
             try
             {
@@ -210,7 +209,7 @@ namespace FtpLib
                 //If we find the direct magic number
                 if (MagicNumber_U16 == RPC_MAGIC_NUMBER)
                 {
-                    this.mEndianness_E = (BitConverter.IsLittleEndian ? Converter.Format.ToBigEndian : Converter.Format.ToLittleEndian);
+                    this.mEndianness_E = Converter.Format.ToBigEndian;
                 }
 
                 //Or the swapped version
@@ -218,7 +217,7 @@ namespace FtpLib
                 {
                     // If neither magic order matches, the byte order is left unchanged and the
                     // re-read below throws.
-                    this.mEndianness_E = (BitConverter.IsLittleEndian ? Converter.Format.ToLittleEndian : Converter.Format.ToBigEndian);
+                    this.mEndianness_E = Converter.Format.ToLittleEndian;
                 }
 
                 // Restart deserializing stream

@@ -67,7 +67,7 @@ namespace FtpLib
         }
         /// <summary>
         /// The header is decoded first. The sequence ID is read only when the decoded ID is
-        /// SEQINOUT.
+        /// SEQINOUT; any other ID throws.
         /// </summary>
         public override int FromByte(int _StartIdx_i, byte[] _Byte_O)
         {
@@ -83,6 +83,10 @@ namespace FtpLib
                     // returned count covers the argument bytes only.
                     D = new Deserializer(mEndianness_E, 0, pArgs_U8);
                     mSeqId_U16 = D.GetUInt16();
+                }
+                else
+                {
+                    throw new Exception(string.Format("Unexpected RPC command (ID is {0} when {1} was expected)", CmdId_U16, (ushort)RPC_CMD_ID.SEQINOUT));
                 }
             }
             catch (Exception)
@@ -265,7 +269,8 @@ namespace FtpLib
             return FromByte(0, _Byte_O);
         }
         /// <summary>
-        /// The arguments are decoded only when the header ID is ESSENCESEQINOUT, which is 4.
+        /// The arguments are decoded only when the header ID is ESSENCESEQINOUT, which is 4; any
+        /// other ID throws.
         /// </summary>
         public override int FromByte(int _StartIdx_i, byte[] _Byte_O)
         {
@@ -280,6 +285,10 @@ namespace FtpLib
                     D = new Deserializer(mEndianness_E, 0, pArgs_U8);
                     mSeqId_U16 = D.GetUInt16();
                     mEssenceId_U8 = D.GetByte();
+                }
+                else
+                {
+                    throw new Exception(string.Format("Unexpected RPC command (ID is {0} when {1} was expected)", CmdId_U16, (ushort)RPC_CMD_ID.ESSENCESEQINOUT));
                 }
             }
             catch (Exception)

@@ -62,7 +62,8 @@ namespace FtpLib
             return FromByte(0, _Byte_O);
         }
         /// <summary>
-        /// The sequence ID is decoded only when the header ID is SEQSTATUS, which is 6.
+        /// The sequence ID is decoded only when the header ID is SEQSTATUS, which is 6; any other
+        /// ID throws.
         /// </summary>
         public override int FromByte(int _StartIdx_i, byte[] _Byte_O)
         {
@@ -76,6 +77,10 @@ namespace FtpLib
                 {
                     D = new Deserializer(mEndianness_E, 0, pArgs_U8);
                     mSeqId_U16 = D.GetUInt16();
+                }
+                else
+                {
+                    throw new Exception(string.Format("Unexpected RPC command (ID is {0} when {1} was expected)", CmdId_U16, (ushort)RPC_CMD_ID.SEQSTATUS));
                 }
             }
             catch (Exception)
@@ -268,7 +273,8 @@ namespace FtpLib
             return FromByte(0, _Byte_O);
         }
         /// <summary>
-        /// The arguments are decoded only when the header ID is ESSENCESEQSTATUS, which is 7.
+        /// The arguments are decoded only when the header ID is ESSENCESEQSTATUS, which is 7; any
+        /// other ID throws.
         /// </summary>
         public override int FromByte(int _StartIdx_i, byte[] _Byte_O)
         {
@@ -283,6 +289,10 @@ namespace FtpLib
                     D = new Deserializer(mEndianness_E, 0, pArgs_U8);
                     mSeqId_U16 = D.GetUInt16();
                     mEssenceId_U8 = D.GetByte();
+                }
+                else
+                {
+                    throw new Exception(string.Format("Unexpected RPC command (ID is {0} when {1} was expected)", CmdId_U16, (ushort)RPC_CMD_ID.ESSENCESEQSTATUS));
                 }
             }
             catch (Exception)

@@ -133,6 +133,10 @@ namespace FtpLib
                     this.mTcSerHigh_U32 = Deserializer_O.GetUInt32();
                     this.mTcSerLow_U32 = Deserializer_O.GetUInt32();
                 }
+                else
+                {
+                    throw (new Exception(String.Format("Unexpected RPC command (ID is {0} when {1} was expected)", this.CmdId_U16, 0x0001)));
+                }
             }
             catch (Exception)
             {

@@ -34,6 +34,24 @@ namespace Tests
             return lMethod_O.Invoke(_Object_O is Type ? null : _Object_O, lMethod_O.GetParameters().Length == 0 ? null : new object[] { null, EventArgs.Empty });
         }
 
+        /// <summary>
+        /// Answers the next question box as Enter does: with the button that has the focus.
+        /// </summary>
+        private static void AnswerWithTheFocusedButton()
+        {
+            TorbetorMessageBox lBox_O = Field<TorbetorMessageBox>(typeof(TorbetorMessageBox), "S_mMessageBox_O");
+            System.Windows.Forms.Timer lTimer_O = new System.Windows.Forms.Timer { Interval = 50 };
+            lTimer_O.Tick += (s, e) =>
+            {
+                if (lBox_O.Visible)
+                {
+                    lTimer_O.Dispose();
+                    ((IButtonControl)lBox_O.ActiveControl).PerformClick();
+                }
+            };
+            lTimer_O.Start();
+        }
+
         [Fact]
         public void FormsAndTheirResourcesLoad()
         {
@@ -66,8 +84,8 @@ namespace Tests
                 Assert.False(lEnabled_O("mStartServiceStrip_O"));
                 Assert.True(lEnabled_O("mStopServiceStrip_O") && lEnabled_O("mRestartServiceStrip_O"));
 
-                // Stop, as after the Yes of its question.
-                typeof(TrayIcon).GetField("mAskConfirmation_B", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lTray_O, false);
+                // Stop, its question answered with Enter: the default button is Yes.
+                AnswerWithTheFocusedButton();
                 File.Delete(@"C:\TORBETORLogs\Gigabit Gateway\DumpInfo");
                 Call(lTray_O, "OnStopServerClick");
                 Assert.False(Pex4Manager.IsRunning_B);
@@ -90,6 +108,28 @@ namespace Tests
                 Pex4Manager.Stop();
                 Pex4Manager.OneTimeRelease();
                 lTray_O.Dispose();
+            }
+        }
+
+        [Fact]
+        public void NewEventLogEntryShowsAsABalloonAlsoAfterTheLogIsCleared()
+        {
+            EventLog lLog_O = new EventLog(Const.EVENT_LOG_NAME, ".", Const.EVENT_LOG_SOURCE);
+            using (TrayIcon lTray_O = new TrayIcon())
+            {
+                bool lShown_B = false;
+                Field<NotifyIcon>(lTray_O, "mNotifyIcon_O").BalloonTipShown += (s, e) => lShown_B = true;
+                IntPtr lHandle_O = lTray_O.Handle;
+
+                lLog_O.Clear();
+                Call(lTray_O, "RefreshIcon");
+                lLog_O.WriteEntry("written after the clear", EventLogEntryType.Warning);
+                for (int i = 0; i < 100 && !lShown_B; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+                Assert.True(lShown_B);
             }
         }
 

@@ -312,34 +312,37 @@ namespace Pex4ServiceTray
                         break;
                     }
 
+                    // While the box is hidden, Visible reads false on every button and Focus does
+                    // nothing: the buttons in use are told by their text, and Select makes the
+                    // default button the one that has the focus once the box is shown.
                     switch( _DefaultButton_E )
                     {
                         case System.Windows.Forms.MessageBoxDefaultButton.Button1:
-                            if( mButton3_O.Visible == true )
+                            if( mButton3_O.Text != "" )
                             {
-                                mButton3_O.Focus();
+                                mButton3_O.Select();
                             }
-                            else if( mButton2_O.Visible == true )
+                            else if( mButton2_O.Text != "" )
                             {
-                                mButton2_O.Focus();
+                                mButton2_O.Select();
                             }
                             else
                             {
-                                mButton1_O.Focus();
+                                mButton1_O.Select();
                             }
                         break;
                         case System.Windows.Forms.MessageBoxDefaultButton.Button2:
-                            if( mButton3_O.Visible == true )
+                            if( mButton3_O.Text != "" )
                             {
-                                mButton2_O.Focus();
+                                mButton2_O.Select();
                             }
                             else
                             {
-                                mButton1_O.Focus();
+                                mButton1_O.Select();
                             }
                         break;
                         case System.Windows.Forms.MessageBoxDefaultButton.Button3:
-                            mButton1_O.Focus();
+                            mButton1_O.Select();
                         break;
                     }
 
@@ -364,6 +367,9 @@ namespace Pex4ServiceTray
                         break;
                     }
 
+                    // The font made by the previous call is released; the first one is the
+                    // panel's own, and stays.
+                    Font OldFont_O = mText1_O.Font;
                     if( _Icon_E == System.Windows.Forms.MessageBoxIcon.Exclamation )
                     {
                         mText1_O.Font = new System.Drawing.Font( mText1_O.Font, System.Drawing.FontStyle.Bold );                    
@@ -371,6 +377,10 @@ namespace Pex4ServiceTray
                     else
                     {
                         mText1_O.Font = new System.Drawing.Font( mText1_O.Font, System.Drawing.FontStyle.Regular );
+                    }
+                    if( OldFont_O != mTxtPanel_O.Font )
+                    {
+                        OldFont_O.Dispose();
                     }
 
                     mDialogResult_E = System.Windows.Forms.DialogResult.Cancel;

@@ -83,13 +83,14 @@ namespace Pex4ServiceTray
         private bool mUserErrorDisplayed_B;
 
         /// <summary>
-        /// Set by BalloonTipShown and cleared by BalloonTipClosed; ShowUserError's wait loop polls
-        /// it.
+        /// Set by ShowUserError before each balloon and by BalloonTipShown, cleared by
+        /// BalloonTipClosed; ShowUserError's wait loop polls it.
         /// </summary>
         private bool mBalloonTipVisible_B;
 
         /// <summary>
-        /// Set when the user clicks the balloon and reset before each new tip.
+        /// Set when the user clicks the balloon, which ends ShowUserError's wait, and reset before
+        /// each new tip.
         /// </summary>
         private bool mBalloonTipClicked_B;
 
@@ -345,10 +346,11 @@ namespace Pex4ServiceTray
                 {
                     // If the log shrank, for example from 10 to 4, the index moves to 3, the last
                     // entry. That entry is shown and the count becomes 4, which matches the log
-                    // again.
+                    // again. A log cleared to no entry moves it to 0: reading entry 0 fails and is
+                    // passed over below, and the next entry written is entry 0.
                     if (mNbLogEntries_S32 > mEventLog_O.Entries.Count)
                     {
-                        mNbLogEntries_S32 = mEventLog_O.Entries.Count - 1;
+                        mNbLogEntries_S32 = Math.Max(mEventLog_O.Entries.Count - 1, 0);
                     }
                     OnEventLogWritten(this, new System.Diagnostics.EntryWrittenEventArgs(mEventLog_O.Entries[mNbLogEntries_S32]));
                 }
@@ -519,16 +521,16 @@ namespace Pex4ServiceTray
                         break;
                 }
 
-                // The loop below only waits once BalloonTipShown has set the flag, and it then
-                // runs until BalloonTipClosed clears it, keeping mUserErrorDisplayed_B true for
-                // the balloon's lifetime.
-                mBalloonTipVisible_B = false;
+                // The flag is set before the balloon is shown, as BalloonTipShown may come later:
+                // the loop below runs until BalloonTipClosed clears it or the balloon is clicked,
+                // keeping mUserErrorDisplayed_B true for the balloon's lifetime.
+                mBalloonTipVisible_B = true;
                 mBalloonTipClicked_B = false;
 
                 // Shown from the UI thread: Mono's balloon closes on a timer of the thread that
                 // shows it, and a thread-pool thread runs no message loop for it.
                 Invoke(new System.Windows.Forms.MethodInvoker(delegate { mNotifyIcon_O.ShowBalloonTip(BALLOON_TIP_TIMEOUT, lTitle_S, lMessage_S, lIcon_O); }));
-                while (mBalloonTipVisible_B)
+                while (mBalloonTipVisible_B && !mBalloonTipClicked_B)
                 {
                     Thread.Sleep(10);
                 }
@@ -666,8 +668,7 @@ namespace Pex4ServiceTray
 
         /// <summary>
         /// Zips the whole log folder into the file chosen in the save dialog, which opens on the
-        /// Desktop with a default name. Any zip or write error is swallowed, so the user sees no
-        /// message.
+        /// Desktop with a default name. A zip or write error is shown in an error box.
         /// </summary>
         private void OnExtractLogClick(object _Sender_O, EventArgs _Args_O)
         {
@@ -694,8 +695,16 @@ namespace Pex4ServiceTray
                     lFile_O.AddDirectory(lDirectoryPath_S);
                     lFile_O.Save(lFilePath_S);
                 }
-                catch (Exception)
+                catch (Exception lException_O)
                 {
+                    TorbetorMessageBox.Show("The logs could not be extracted", lException_O.Message, "TORBETOR Gigabit Gateway", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                }
+                finally
+                {
+                    if (lFile_O != null)
+                    {
+                        lFile_O.Dispose();
+                    }
                 }
             }
         }

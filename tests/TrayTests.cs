@@ -119,6 +119,7 @@ namespace Tests
             {
                 bool lShown_B = false;
                 Field<NotifyIcon>(lTray_O, "mNotifyIcon_O").BalloonTipShown += (s, e) => lShown_B = true;
+                // The balloon is shown through Invoke, which needs the form's handle.
                 IntPtr lHandle_O = lTray_O.Handle;
 
                 lLog_O.Clear();

@@ -65,7 +65,7 @@ namespace FtpLib
 
             // Requests carry command id 1 (TC2FIELD); on receipt, the arguments are parsed only
             // for that id.
-            this.CmdId_U16 = 0x0001;
+            this.CmdId_U16 = (UInt16)RPC_CMD_ID.TC2FIELD;
 
             this.mTodTc_U8 = 0;
             this.mMachine_U8 = 0;
@@ -120,7 +120,7 @@ namespace FtpLib
                 // decoded from pArgs_U8 separately.
                 base.FromByte(_StartIdx_i, _Byte_O);
 
-                if (this.CmdId_U16 == 0x0001)
+                if (this.CmdId_U16 == (UInt16)RPC_CMD_ID.TC2FIELD)
                 {
                     // Offsets here restart at 0 within the argument array, so the returned count
                     // covers the arguments only.
@@ -135,7 +135,7 @@ namespace FtpLib
                 }
                 else
                 {
-                    throw (new Exception(String.Format("Unexpected RPC command (ID is {0} when {1} was expected)", this.CmdId_U16, 0x0001)));
+                    throw (new Exception(String.Format("Unexpected RPC command (ID is {0} when {1} was expected)", this.CmdId_U16, (UInt16)RPC_CMD_ID.TC2FIELD)));
                 }
             }
             catch (Exception)

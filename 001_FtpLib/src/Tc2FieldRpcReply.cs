@@ -30,7 +30,7 @@ namespace FtpLib
 
             // A reply is accepted only with command id 1. Any other id throws and resets this
             // object.
-            this.CmdId_U16 = 0x0001;
+            this.CmdId_U16 = (UInt16)RPC_CMD_ID.TC2FIELD;
 
             this.mField_U32 = 0;
         }
@@ -71,7 +71,7 @@ namespace FtpLib
             {
                 base.FromByte(_StartIdx_i, _Byte_O);
 
-                if (this.CmdId_U16 == 0x0001)
+                if (this.CmdId_U16 == (UInt16)RPC_CMD_ID.TC2FIELD)
                 {
                     // The byte order detected by the header read is reused to decode the field
                     // number.
@@ -81,7 +81,7 @@ namespace FtpLib
                 }
                 else
                 {
-                    throw (new Exception(String.Format("Unexpected RPC answer (ID is {0} when {1} was expected)", this.CmdId_U16, 0x0001)));
+                    throw (new Exception(String.Format("Unexpected RPC answer (ID is {0} when {1} was expected)", this.CmdId_U16, (UInt16)RPC_CMD_ID.TC2FIELD)));
                 }
             }
             catch (Exception)

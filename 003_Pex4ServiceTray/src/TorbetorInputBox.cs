@@ -241,7 +241,7 @@ namespace Pex4ServiceTray
         {
             try
             {
-                mProgressBar_O.Value = (int)_Progress_U8;
+                mProgressBar_O.Value = _Progress_U8;
                 mStatusLbl_O.Visible = true;
             }
             catch( Exception )

@@ -234,11 +234,7 @@ namespace Pex4ServiceTray
     
         private static bool IsImageLoaded()
         {
-            bool blLoaded_B = false;
-
-            blLoaded_B = (S_mImageError_O != null && S_mImageInformation_O != null && S_mImageQuestion_O != null && S_mImageWarning_O != null) ? true : false;
-
-            return blLoaded_B;
+            return (S_mImageError_O != null && S_mImageInformation_O != null && S_mImageQuestion_O != null && S_mImageWarning_O != null);
         }
 
         

@@ -419,9 +419,7 @@ namespace Pex4ServiceTray
         /// </summary>
         private bool IsFtpServerRunning()
         {
-            bool lRunning_B = false;
-            lRunning_B = Pex4Lib.Pex4Manager.IsFtpApplicationRunning();
-            return lRunning_B;
+            return Pex4Lib.Pex4Manager.IsFtpApplicationRunning();
         }
 
         /// <summary>

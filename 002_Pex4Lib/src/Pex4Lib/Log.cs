@@ -88,14 +88,14 @@ namespace Pex4Lib {
         }
 
         public void WriteException(Exception _Exception_O) {
-            string _str_O = "";
+            string lStr_O = "";
             // A ThreadAbortException is skipped entirely, so a thread being aborted leaves no
             // entry in the log.
             if (!(_Exception_O is System.Threading.ThreadAbortException)) {
-                _str_O = _str_O + "[" + _Exception_O.Source + " - " + _Exception_O.TargetSite + "] >> " + _Exception_O.Message;
+                lStr_O = lStr_O + "[" + _Exception_O.Source + " - " + _Exception_O.TargetSite + "] >> " + _Exception_O.Message;
                 // The stack trace follows the header after a blank line.
-                _str_O = _str_O + "\r\n\r\n" + _Exception_O.StackTrace;
-                this.WriteException(_str_O);
+                lStr_O = lStr_O + "\r\n\r\n" + _Exception_O.StackTrace;
+                this.WriteException(lStr_O);
             }
         }
     }

@@ -5,9 +5,9 @@
 # local event log and MONO_IOMAP. It needs DISPLAY to name an X display with a system tray.
 set -euo pipefail
 ROOT="$(cd "$(dirname "$0")/.." && pwd)"
-OUT="$ROOT/003_Pex4ServiceTray/bin/Debug/net48"
+OUT="$ROOT/Pex4ServiceTray/bin/Debug/net48"
 
-dotnet build "$ROOT/003_Pex4ServiceTray" -v q -nologo
+dotnet build "$ROOT/Pex4ServiceTray" -v q -nologo
 dotnet build "$ROOT/stubs/Gateway" -v q -nologo
 dotnet msbuild "$ROOT/stubs/Stubs.targets" -t:BuildGatewayStandIns -p:OutDir="$OUT/" -v:q -nologo
 
